@@ -71,6 +71,7 @@ namespace JedenHrac
         {
             if (sum > remainingMoves)
                 return;
+            int index = treasures.IndexOf(treasure);
             treasures.Remove(treasure);
             stolen.Add(treasure);
             if (value > bestValue)
@@ -81,7 +82,7 @@ namespace JedenHrac
             }
             for (int i = 0; i < treasures.Count; i++)
                 Steal(treasures[i], sum + treasures[i].Distance, value + treasures[i].Value);
-            treasures.Add(treasure);
+            treasures.Insert(index, treasure);
             stolen.Remove(treasure);
         }
         
