@@ -27,11 +27,35 @@ namespace JedenHrac.Tests
             "2 2 0 0",
         };
 
-        [Fact]
-        public async Task BotPlaysTheBestRunToTheEnd()
+        // 14 moves: the 08 is 7 steps away behind the 01, so the run to it fits and picks up the 01 too.
+        static readonly string[] BoardThroughTreasure =
+        {
+            "14",
+            ". . . . . . . . . . ",
+            ". + 01. . . . . 08. ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . . ",
+            ". . . . . . . . . - ",
+            "2 2 0 0",
+        };
+
+        public static TheoryData<string[], string> Games = new TheoryData<string[], string>
+        {
+            { Board, "Konec hry: 8" },
+            { BoardThroughTreasure, "Konec hry: 9" },
+        };
+
+        [Theory]
+        [MemberData(nameof(Games))]
+        public async Task BotPlaysTheBestRunToTheEnd(string[] board, string end)
         {
             string boardFile = Path.GetTempFileName();
-            File.WriteAllText(boardFile, string.Join("\n", Board) + "\n");
+            File.WriteAllText(boardFile, string.Join("\n", board) + "\n");
             TcpListener free = new TcpListener(IPAddress.Loopback, 0);
             free.Start();
             int port = ((IPEndPoint)free.LocalEndpoint).Port;
@@ -43,7 +67,7 @@ namespace JedenHrac.Tests
                 bot = Start("Jeden_hrac.dll", "");
                 bot.StandardInput.WriteLine("localhost:" + port);
                 string output = await bot.StandardOutput.ReadToEndAsync().WaitAsync(TimeSpan.FromMinutes(1));
-                Assert.EndsWith("Konec hry: 8", output.Trim());
+                Assert.EndsWith(end, output.Trim());
             }
             finally
             {

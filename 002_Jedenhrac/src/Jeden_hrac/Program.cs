@@ -94,7 +94,6 @@ namespace JedenHrac
             if (field[x,y] > 252) return;
             if (field[x,y] < 200) {
                 treasures.Add(new Treasure(dist * 2, field[x, y], path));
-                dist += dist;
             }
             queue.Add(new Point(x+1, y, dist + 1, path + 'D'));
             queue.Add(new Point(x-1, y, dist + 1, path + 'N'));
