@@ -43,7 +43,7 @@ namespace JedenHrac
                     status = wc.DownloadString("http://" + addr + string.Format("/tah?id={0}&pohyb={1}", gameNumber, invert(treasure.Path[i])));
             }
             while (!status.Contains("Konec") && !status.Contains("Chyba"))
-                status = wc.DownloadString("http://" + addr + string.Format("/tah?id={0}&pohyb={1}", gameNumber, 'N').ToString());
+                status = wc.DownloadString("http://" + addr + string.Format("/tah?id={0}&pohyb={1}", gameNumber, 'N'));
             System.Console.WriteLine(status);
         }
 
